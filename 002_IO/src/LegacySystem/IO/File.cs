@@ -1,0 +1,8 @@
+using System.IO;
+
+namespace LegacySystem.IO
+{
+    public class File
+    {
+    }
+}
