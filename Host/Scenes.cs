@@ -55,8 +55,6 @@ namespace Host
 		static void Battle()
 		{
 			MainCamera();
-			BuildUI();
-
 			GameObject global = Obj("Global");
 			global.AddComponent<Analytics>();
 			Global g = global.AddComponent<Global>();
@@ -84,6 +82,7 @@ namespace Host
 			tutorial.tutorial = new[] { "Drag the slider to aim: its length is the power.", "Pick a snowball, a grenade or a rocket.", "Knock the other side into the sea!" };
 			tutorial.initialDelay = 1f;
 			manager.AddComponent<GameManager>().tutorial = tutorial;
+			BuildUI();
 
 			BrandingBar bar = Obj("BrandingBar").AddComponent<BrandingBar>();
 			Set(bar, "showAndroid", true);
@@ -180,7 +179,7 @@ namespace Host
 			GameObject shot = Obj(type);
 			shot.AddComponent<Rigidbody>().mass = 0.2f;
 			Box(shot, size, size);
-			shot.AddComponent<Renderer>().transform.localScale = Vector3.one;
+			shot.AddComponent<Renderer>();
 			Projectile p = shot.AddComponent<Projectile>();
 			p.protype = type;
 			p.pow_Impact = impact;
@@ -222,7 +221,7 @@ namespace Host
 					body.isKinematic = true;
 					body.mass = 0.5f;
 					Box(ch, 1f, 2f);
-					ch.AddComponent<Renderer>().transform.localScale = new Vector3(1f, 2f, 1f);
+					ch.AddComponent<Renderer>();
 					Character c = ch.AddComponent<Character>();
 					c.normalTexs = Frames("normal", 2);
 					c.readyTexs = Frames("ready", 2);
