@@ -207,7 +207,7 @@ namespace Host
 			{
 				string side = sx < 0 ? "left" : "right";
 				float cx = sx * (7f + n * 0.3f);
-				Box(Obj("Floe_" + side, root, cx, -5), 3f + 2f * perSide, 1f, 4f).gameObject.AddComponent<Renderer>();
+				Box(Obj("Floe_" + side, root, cx, -5), 4f + 2f * perSide, 1f, 4f).gameObject.AddComponent<Renderer>();
 				GameObject route = Obj("Route_" + side, root);
 				route.AddComponent<PatrolRoute>();
 				for (int k = 0; k < perSide; k++)

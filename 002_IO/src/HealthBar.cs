@@ -4,7 +4,7 @@ using System.Collections;
 public class HealthBar : MonoBehaviour {
 	
 	public Transform bar;
-	public float speed = 1.0f;
+	public float speed = 2.0f;
 	
 	/// <summary>
 	/// Shrinks or grows the bar to the new health (100 is full) and hides it when none is left.
