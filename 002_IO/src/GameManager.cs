@@ -157,7 +157,8 @@ public class GameManager : MonoBehaviour {
 	{
 		foreach(Character ch in FindObjectsOfType<Character>())
 		{
-			if(ch.status == CharacterStatus.Damage || ch.status == CharacterStatus.Moving) return true;
+			// A dying character falls through its floe into the sea before the turn is over.
+			if(ch.status != CharacterStatus.Normal && ch.status != CharacterStatus.Ready) return true;
 			if(!ch.rigidbody.isKinematic && ch.rigidbody.velocity.magnitude > 0.5f) return true;
 		}
 		return false;
