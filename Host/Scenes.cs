@@ -263,11 +263,12 @@ namespace Host
 			r.pingPong = pingPong;
 			float[,] corners = { { 0, 0 }, { 10, 0 }, { 10, 10 }, { 0, 10 } };
 			for (int i = 0; i < 4; i++) Obj("Point_" + i, route, corners[i, 0], 0, z + corners[i, 1]).AddComponent<PatrolPoint>();
-			GameObject walker = Obj(name + "_Walker", null, -1, 0, z);
+			GameObject walker = Obj(name + "_Walker", null, 0, 0, z - 3);
 			PatrolMoveController move = Obj("Body", walker).AddComponent<PatrolMoveController>();
 			move.patrolRoute = r;
 			move.moveSpeed = 3f;
-			move.angularSpeed = 3f;
+			move.angularSpeed = 5f;
+			move.patrolPointRadius = 1f;
 			move.yType = yType;
 		}
 

@@ -114,16 +114,16 @@ namespace Tests
 		{
 			Load();
 			TwoPlayer(1);
-			Fire("left", 225f, 0.6f);
-			Assert.Equal(45f, GameObject.Find("Player_0").transform.Find("Hand").localEulerAngles.z, 1);
+			Fire("left", 190f, 0.5f);
+			Assert.Equal(10f, GameObject.Find("Player_0").transform.Find("Hand").localEulerAngles.z, 1);
 			Vector3 v = GameObject.Find("snow(Clone)").rigidbody.velocity;
-			Assert.True(v.x > 7f && v.y > 6f);
+			Assert.True(v.x > 9f && v.y > 1.5f);
 			Assert.False(Active("Panel_Play/Panel_Control_left"));
 			Run("wait 5");
 			Assert.Equal("right", GameManager.use.curTurn);
 			Assert.True(Active("Panel_Play/Panel_Control_right"));
-			Fire("right", 45f, 0.6f);
-			Assert.True(GameObject.Find("snow(Clone)").rigidbody.velocity.x < -7f);
+			Fire("right", 10f, 0.5f);
+			Assert.True(GameObject.Find("snow(Clone)").rigidbody.velocity.x < -9f);
 		}
 
 		[Fact]

@@ -1,0 +1,84 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The rollaball, patrol and buttons scenes.</summary>
+	public class OtherSceneTests : SceneTest
+	{
+		[Fact]
+		public void BallRollsAndTurnsOnceAroundPerCircumference()
+		{
+			Scenes.Load("rollaball");
+			Run("wait 0.1");
+			Transform ball = GameObject.Find("Ball").transform;
+			ball.position += new Vector3(Mathf.PI / 4f, 0f, 0f);
+			Engine.Step(1f / 60f);
+			Assert.Equal(270f, ball.eulerAngles.z, 1);
+			Run("axis Horizontal 1", "wait 1");
+			Assert.True(ball.position.x > 2f);
+			Assert.Equal(0.5f, ball.position.y, 2);
+		}
+
+		[Fact]
+		public void WalkersGoPointToPointPingPongOrLoopingFrozenOrFalling()
+		{
+			Scenes.Load("patrol");
+			Run("wait 3");
+			Transform pingPong = GameObject.Find("Route_Walker/Body").transform, loop = GameObject.Find("Loop_Walker/Body").transform;
+			Assert.Contains(pingPong.parent.gameObject, GameObject.Find("Route").GetComponent<PatrolRoute>().patrollers);
+			Assert.InRange(pingPong.position.x, 4f, 10f);
+			Assert.InRange(pingPong.position.z, -1f, 1f);
+			Run("wait 10");
+			// Past the last point (0, 0, 10): the ping-pong walker heads back east, the loop walker on to its first point, south.
+			Assert.InRange(pingPong.eulerAngles.y, 45f, 135f);
+			Assert.InRange(loop.eulerAngles.y, 135f, 225f);
+			Assert.Equal(0f, pingPong.position.y);
+			Assert.True(loop.position.y < -0.5f);
+		}
+
+		static GUIButton Button(string name) { return GameObject.Find(name).GetComponent<GUIButton>(); }
+
+		/// <summary>Mouse down, then up, at a point given in parts of the screen from the top left.</summary>
+		static void Touch(float x, float y, System.Action whileDown = null)
+		{
+			Engine.Mouse(x * Screen.width, y * Screen.height, true);
+			Engine.Step(1f / 60f);
+			if (whileDown != null) whileDown();
+			Engine.Mouse(x * Screen.width, y * Screen.height, false);
+			Engine.Step(1f / 60f);
+		}
+
+		[Fact]
+		public void TouchedButtonsShowPressedAndActOnRelease()
+		{
+			Scenes.Load("buttons");
+			Run("wait 0.1");
+			GUIManager manager = GameObject.Find("GUIManager").GetComponent<GUIManager>();
+			Touch(0.15f, 0.2f - 20f / Screen.height, () => Assert.Equal("play_down", Button("Play").guiTexture.texture.name));
+			Assert.Equal("play_up", Button("Play").guiTexture.texture.name);
+			Assert.Same(Button("Play"), manager.touchedButton);
+			Touch(0.45f, 0.2f - 20f / Screen.height, () => Assert.True(Button("Title").pressed));
+			Assert.Same(Button("Title"), manager.touchedButton);
+			Touch(0.5f, 0.5f, () => Assert.True(Button("Cube").pressed));
+			Assert.Same(Button("Cube"), manager.touchedButton);
+			Touch(0.15f, 0.9f - 20f / Screen.height, () => Assert.True(Button("Left").pressed));
+			Assert.False(Button("Left").pressed);
+			Run("key Escape");
+			Assert.True(Engine.quitRequested);
+		}
+
+		[Fact]
+		public void DisabledOrInactiveButtonsAreNotTouched()
+		{
+			Scenes.Load("buttons");
+			Run("wait 0.1");
+			Button("Play").guiTexture.enabled = false;
+			Button("Title").gameObject.SetActive(false);
+			Touch(0.15f, 0.2f - 20f / Screen.height, () => Assert.False(Button("Play").pressed));
+			Touch(0.45f, 0.2f - 20f / Screen.height);
+			Assert.Null(GameObject.Find("GUIManager").GetComponent<GUIManager>().touchedButton);
+		}
+	}
+}
