@@ -53,8 +53,10 @@ public class InvEquipment : MonoBehaviour
 
 	public InvGameItem GetItem(InvBaseItem.Slot slot) { return mItems[(int)slot]; }
 
+	/// <summary>Puts the item in its slot and hands back the one that was there; an item made for another slot is handed back.</summary>
 	public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)
 	{
+		if (item != null && item.baseItem.slot != slot) return item;
 		InvGameItem previous = mItems[(int)slot];
 		mItems[(int)slot] = item;
 		foreach (InvAttachmentPoint point in GetComponentsInChildren<InvAttachmentPoint>())
