@@ -48,10 +48,14 @@ namespace Tests
 			Environment.SetEnvironmentVariable("MOREGAMERS_CLICK_URL", "http://ads.example/banner");
 			try
 			{
+				Scenes.Load("battle");
+				Run("wait 0.2");
+				Assert.Contains("gui texture banner standardBanner", Shown());
 				Run("send \"UI Root\" GetOnInstruction", "wait 0.2", "click 200 300");
 				printed = Printed();
 				Assert.Contains("gui texture banner Medium", Shown());
-				Assert.Equal(1, Count(printed, "ea=AdShown"));
+				// Once on each screen: the start screen and the instructions.
+				Assert.Equal(2, Count(printed, "ea=AdShown"));
 				Assert.Contains("ea=AdClicked", printed);
 				Assert.Contains("OpenURL: http://ads.example/banner", printed);
 				MoreGamersListener listener = UnityEngine.Object.FindObjectsOfType<MoreGamersListener>().Single();

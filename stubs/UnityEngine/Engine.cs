@@ -112,7 +112,7 @@ namespace UnityEngine
 		internal static bool Send(Component c, string name, object[] args, bool anyArity)
 		{
 			Type type = c.GetType();
-			string key = type.FullName + "." + name + "/" + args.Length;
+			string key = type.FullName + "." + name + "/" + args.Length + (anyArity ? "*" : string.Empty);
 			MethodInfo m;
 			if (!methods.TryGetValue(key, out m))
 			{
@@ -314,7 +314,7 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void Key(KeyCode key, bool down)
 		{
-			if (down) { Input.held.Add(key); Input.down.Add(key); }
+			if (down) Input.held.Add(key);
 			else { Input.held.Remove(key); Input.up.Add(key); }
 		}
 		/// <summary>A mouse button event at a screen point in pixels from the top left.</summary>
@@ -340,7 +340,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
-		internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		internal static EventType mouseEvent = EventType.Repaint;
 		public static Vector3 mousePosition;
 
@@ -350,7 +350,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseEvent == EventType.MouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseEvent == EventType.MouseUp; }
 
-		internal static void EndFrame() { down.Clear(); up.Clear(); mouseEvent = EventType.Repaint; }
+		internal static void EndFrame() { up.Clear(); mouseEvent = EventType.Repaint; }
 		internal static void Reset() { axes.Clear(); held.Clear(); EndFrame(); }
 	}
 }

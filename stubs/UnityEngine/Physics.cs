@@ -14,13 +14,12 @@ namespace UnityEngine
 	{
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezeRotation = 112
 	}
 
-	/// <summary>A box-shaped collider: center and size in the object's local space.</summary>
+	/// <summary>A box-shaped collider of a size in the object's local space, centred on it.</summary>
 	public class Collider : Component
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		public bool isTrigger;
 		public bool enabled = true;
@@ -29,7 +28,7 @@ namespace UnityEngine
 			get
 			{
 				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.position + Vector3.Scale(s, center), new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)));
+				return new Bounds(transform.position, new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)));
 			}
 		}
 	}
@@ -70,16 +69,12 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.rigidbody; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct LayerMask
@@ -215,7 +210,7 @@ namespace UnityEngine
 					tmax = Math.Min(tmax, Math.Max(t1, t2));
 					miss = tmin > tmax;
 				}
-				if (!miss && tmin < hit.distance) hit = new RaycastHit { collider = c, distance = tmin, point = ray.origin + ray.direction * tmin };
+				if (!miss && tmin < hit.distance) hit = new RaycastHit { collider = c, distance = tmin };
 			}
 			return hit.collider != null;
 		}
@@ -224,7 +219,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera looking along +z.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 10f;
 
 		public static Camera main
