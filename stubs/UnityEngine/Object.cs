@@ -145,7 +145,8 @@ namespace UnityEngine
 			{
 				if (isEnabled == value) return;
 				isEnabled = value;
-				if (gameObject != null && gameObject.activeInHierarchy && this is MonoBehaviour)
+				MonoBehaviour mb = this as MonoBehaviour;
+				if (mb != null && mb.awoken && gameObject.activeInHierarchy)
 					Engine.Send(this, value ? "OnEnable" : "OnDisable", new object[0], false);
 			}
 		}
