@@ -14,6 +14,8 @@ namespace Host
 		public static int Main(string[] args)
 		{
 			Scenes.Load(args.Length > 0 ? args[0] : "battle");
+			// The first frame starts the scripts before anything can be touched, as in the player.
+			Engine.Step(1f / 60f);
 			string line;
 			while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
 				if (!Shell.Run(line)) break;
