@@ -21,7 +21,7 @@ namespace UnityEngine
 		/// <summary>What the screen shows as text; the host sets it, screenshots write it.</summary>
 		public static Func<string> screenText = () => string.Empty;
 		public static bool quitRequested;
-		public static void Quit() { Broadcast("OnApplicationQuit"); }
+		public static void Quit() { Broadcast("OnApplicationQuit", null); }
 
 		public static void LoadScene(string name, int index, Action build)
 		{
@@ -33,8 +33,7 @@ namespace UnityEngine
 			loading = true;
 			try { build(); }
 			finally { loading = false; }
-			foreach (GameObject go in objects.ToArray())
-				if (go.activeInHierarchy) Wake(go, false);
+			foreach (MonoBehaviour mb in All<MonoBehaviour>()) Wake(mb, false);
 		}
 
 		/// <summary>Takes a hierarchy out of the world, as a prefab kept in Resources or in a script's field.</summary>
@@ -45,6 +44,10 @@ namespace UnityEngine
 		}
 
 		public static IEnumerable<GameObject> AllObjects() { return objects.Where(g => g.activeInHierarchy); }
+
+		/// <summary>The live components of a type on active objects, in creation order.</summary>
+		internal static Component[] All(Type type) { return AllObjects().ToArray().SelectMany(g => g.components.ToArray()).Where(c => type.IsInstanceOfType(c) && c).ToArray(); }
+		internal static T[] All<T>() where T : Component { return All(typeof(T)).Cast<T>().ToArray(); }
 
 		public static void Step(float dt)
 		{
@@ -58,15 +61,15 @@ namespace UnityEngine
 			{
 				fixedTime -= Time.fixedDeltaTime;
 				Time.inFixed = true;
-				Broadcast("FixedUpdate");
+				Broadcast("FixedUpdate", null);
 				Physics.Step(Time.fixedDeltaTime);
 				Time.inFixed = false;
 				CallStarts();
 			}
-			Broadcast("Update");
+			Broadcast("Update", null);
 			foreach (Coroutine c in coroutines.ToArray()) Resume(c);
 			coroutines.RemoveAll(c => c.done);
-			Broadcast("LateUpdate");
+			Broadcast("LateUpdate", null);
 			Camera.CheckVisibility();
 			if (Input.mouseEvent != EventType.Repaint) GUIPass(Input.mouseEvent);
 			GUI.drawn.Clear();
@@ -76,37 +79,41 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		static IEnumerable<MonoBehaviour> Live()
-		{
-			return objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>();
-		}
-
 		static void CallStarts()
 		{
-			foreach (MonoBehaviour mb in Live().ToArray())
+			foreach (MonoBehaviour mb in All<MonoBehaviour>())
 				if (mb && mb.awoken && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy)
 				{
 					mb.started = true;
-					Send(mb, "Start", new object[0], false);
+					Send(mb, "Start");
 				}
 		}
 
-		internal static void Broadcast(string message, params object[] args)
+		/// <summary>Sends a per-frame message to every started, enabled behaviour on an active object, each after an optional setup.</summary>
+		static void Broadcast(string message, Action before)
 		{
-			foreach (MonoBehaviour mb in Live().ToArray())
-				if (mb && mb.started && mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, message, args, false);
+			foreach (MonoBehaviour mb in All<MonoBehaviour>())
+				if (mb && mb.started && mb.enabled && mb.gameObject.activeInHierarchy)
+				{
+					if (before != null) before();
+					Send(mb, message);
+				}
 		}
 
 		static void GUIPass(EventType type)
 		{
 			Event.current = new Event { type = type, mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) };
-			foreach (MonoBehaviour mb in Live().ToArray())
-				if (mb && mb.started && mb.enabled && mb.gameObject.activeInHierarchy)
-				{
-					GUI.skin = null;
-					Send(mb, "OnGUI", new object[0], false);
-				}
+			Broadcast("OnGUI", () => GUI.skin = null);
 		}
+
+		/// <summary>Sends a message to every enabled, awoken behaviour of one object, as physics and rendering do.</summary>
+		internal static void Notify(GameObject go, string message, params object[] args)
+		{
+			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+				if (mb && mb.enabled && mb.awoken) Send(mb, message, args, false);
+		}
+
+		internal static bool Send(Component c, string name) { return Send(c, name, new object[0], false); }
 
 		/// <summary>Calls a message on a component by reflection; an IEnumerator result runs as a coroutine.</summary>
 		internal static bool Send(Component c, string name, object[] args, bool anyArity)
@@ -162,23 +169,23 @@ namespace UnityEngine
 		internal static void Added(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb == null || loading || suspend > 0 || !c.gameObject.activeInHierarchy) return;
-			mb.awoken = true;
-			Send(mb, "Awake", new object[0], false);
-			if (mb.enabled && mb) Send(mb, "OnEnable", new object[0], false);
+			if (mb != null && !loading && suspend == 0) Wake(mb, false);
 		}
 
 		static void Wake(GameObject go, bool enableAwoken)
 		{
-			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
-			{
-				if (!mb || !go.activeInHierarchy) continue;
-				bool wasAwake = mb.awoken;
-				if (wasAwake && !enableAwoken) continue;
-				mb.awoken = true;
-				if (!wasAwake) Send(mb, "Awake", new object[0], false);
-				if (mb.enabled && mb) Send(mb, "OnEnable", new object[0], false);
-			}
+			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray()) Wake(mb, enableAwoken);
+		}
+
+		/// <summary>Awake for a behaviour that never had it, then OnEnable; an awoken one gets OnEnable only when asked.</summary>
+		static void Wake(MonoBehaviour mb, bool enableAwoken)
+		{
+			if (!mb || !mb.gameObject.activeInHierarchy) return;
+			bool wasAwake = mb.awoken;
+			if (wasAwake && !enableAwoken) return;
+			mb.awoken = true;
+			if (!wasAwake) Send(mb, "Awake");
+			if (mb.enabled && mb) Send(mb, "OnEnable");
 		}
 
 		internal static void ActiveChanged(GameObject go, bool nowActive)
@@ -191,8 +198,8 @@ namespace UnityEngine
 				else
 					foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToArray())
 					{
-						if (mb.awoken && mb.enabled) Send(mb, "OnDisable", new object[0], false);
-						foreach (Coroutine c in coroutines) if (c.owner == mb) c.done = true;
+						if (mb.awoken && mb.enabled) Send(mb, "OnDisable");
+						mb.StopAllCoroutines();
 					}
 			}
 		}
@@ -232,8 +239,8 @@ namespace UnityEngine
 		static void Farewell(MonoBehaviour mb)
 		{
 			if (mb == null || !mb) return;
-			if (mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, "OnDisable", new object[0], false);
-			if (mb.awoken) Send(mb, "OnDestroy", new object[0], false);
+			if (mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, "OnDisable");
+			if (mb.awoken) Send(mb, "OnDestroy");
 		}
 
 		/// <summary>Unity's Instantiate: copies a hierarchy and its components, pointing references inside it at the copy.</summary>

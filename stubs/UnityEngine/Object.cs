@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -34,7 +33,7 @@ namespace UnityEngine
 		}
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && c).ToArray();
+			return Engine.All(type);
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public override string ToString() { return name; }
@@ -48,14 +47,13 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject(string name) : this(name, true) { }
-		internal GameObject(string name, bool register)
+		public GameObject(string name)
 		{
 			this.name = name;
 			transform = new Transform();
 			transform.gameObject = this;
 			components.Add(transform);
-			if (register) Engine.objects.Add(this);
+			Engine.objects.Add(this);
 		}
 
 		public bool activeInHierarchy { get { return inWorld && !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
@@ -147,7 +145,7 @@ namespace UnityEngine
 				isEnabled = value;
 				MonoBehaviour mb = this as MonoBehaviour;
 				if (mb != null && mb.awoken && gameObject.activeInHierarchy)
-					Engine.Send(this, value ? "OnEnable" : "OnDisable", new object[0], false);
+					Engine.Send(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
 	}

@@ -92,14 +92,11 @@ namespace UnityEngine
 		const float friction = 0.4f, bounce = 0.3f, bounceSpeed = 3f;
 		static HashSet<string> contacts = new HashSet<string>();
 
-		static Collider[] Colliders()
-		{
-			return Engine.AllObjects().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c).ToArray();
-		}
+		static Collider[] Colliders() { return Engine.All<Collider>().Where(c => c.enabled).ToArray(); }
 
 		internal static void Step(float dt)
 		{
-			foreach (Rigidbody rb in Engine.AllObjects().SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
+			foreach (Rigidbody rb in Engine.All<Rigidbody>())
 			{
 				if (rb.isKinematic || !rb) continue;
 				if (rb.useGravity) rb.velocity += gravity * dt;
@@ -125,21 +122,14 @@ namespace UnityEngine
 					if (solid) touching.Add(new KeyValuePair<Collider, Collider>(a, b));
 					if (contacts.Contains(key)) continue;
 					string message = solid ? "OnCollisionEnter" : "OnTriggerEnter";
-					Notify(a, message, solid ? (object)new Collision { collider = b } : b);
-					Notify(b, message, solid ? (object)new Collision { collider = a } : a);
+					if (a) Engine.Notify(a.gameObject, message, solid ? (object)new Collision { collider = b } : b);
+					if (b) Engine.Notify(b.gameObject, message, solid ? (object)new Collision { collider = a } : a);
 				}
 			contacts = now;
 			foreach (var pair in touching) Resolve(pair.Key, pair.Value);
 		}
 
 		static bool Dynamic(Rigidbody rb) { return rb != null && !rb.isKinematic; }
-
-		static void Notify(Collider c, string message, object arg)
-		{
-			if (!c) return;
-			foreach (MonoBehaviour mb in c.gameObject.components.OfType<MonoBehaviour>().ToArray())
-				if (mb && mb.enabled && mb.awoken) Engine.Send(mb, message, new[] { arg }, false);
-		}
 
 		static bool Overlap(Bounds a, Bounds b, float slack)
 		{
@@ -240,14 +230,12 @@ namespace UnityEngine
 			Camera cam = main;
 			if (cam == null) return;
 			Vector3 lo = cam.ScreenToWorldPoint(Vector3.zero), hi = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
-			foreach (Renderer r in Engine.AllObjects().SelectMany(g => g.components.OfType<Renderer>()).ToArray())
+			foreach (Renderer r in Engine.All<Renderer>())
 			{
 				if (!r.enabled) continue;
 				Bounds b = r.bounds;
 				bool visible = b.max.x >= lo.x && b.min.x <= hi.x && b.max.y >= lo.y && b.min.y <= hi.y;
-				if (r.isVisible && !visible)
-					foreach (MonoBehaviour mb in r.gameObject.components.OfType<MonoBehaviour>().ToArray())
-						if (mb && mb.enabled && mb.awoken) Engine.Send(mb, "OnBecameInvisible", new object[0], false);
+				if (r.isVisible && !visible) Engine.Notify(r.gameObject, "OnBecameInvisible");
 				r.isVisible = visible;
 			}
 		}
