@@ -26,6 +26,8 @@ namespace Host
 			GameObject go = new GameObject(name);
 			if (parent != null) go.transform.parent = parent.transform;
 			go.transform.localPosition = new Vector3(x, y, z);
+			// A child is built with no turn of its own, whatever its parent's.
+			go.transform.localRotation = Quaternion.identity;
 			return go;
 		}
 

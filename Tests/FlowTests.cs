@@ -92,6 +92,11 @@ namespace Tests
 			UISlider2 left = GameObject.Find(A + "Panel_Play/Panel_Control_left/Sprite/Slider").GetComponent<UISlider2>();
 			Assert.Equal(1f, left.value);
 			Assert.Equal(180f, left.transform.eulerAngles.z, 2);
+			// The hand at rest, once readied, points at the other side.
+			Transform hand = GameObject.Find("Player_0").transform.Find("Hand");
+			Assert.Equal(0.1f, hand.localEulerAngles.z, 2);
+			Assert.True(hand.right.x > 0.9f);
+			Assert.True(GameObject.Find("Enemy_0").transform.Find("Hand").right.x < -0.9f);
 			TwoPlayer(2);
 			Assert.Equal(3, GameManager.maxLv);
 			Assert.Equal(3, PlayerPrefs.GetInt("maxLv"));

@@ -96,8 +96,9 @@ public class GameManager : MonoBehaviour {
 		yield return new WaitForSeconds(1.0f);
 		shooter = FirstAlive(curTurn);
 		if(!shooter) yield break;
-		shooter.SetStatus(CharacterStatus.Ready);
+		// Aimed before it gets ready: PlayReady puts the hand back to the angle it finds.
 		ControlHand(handAngle, shotPower);
+		shooter.SetStatus(CharacterStatus.Ready);
 		if(mode == 0 && curTurn == "right")
 		{
 			StartCoroutine(ComputerTurn());
