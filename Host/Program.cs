@@ -97,6 +97,12 @@ namespace Host
 		/// <summary>As NGUI does for a touched widget; an object argument goes as its component of the parameter's type.</summary>
 		public static void Send(GameObject target, string message, GameObject arg)
 		{
+			Collider touched = (arg ?? target).GetComponent<Collider>();
+			if (touched != null && !touched.enabled)
+			{
+				Console.WriteLine("not touchable: " + Path(touched.gameObject) + " has its collider disabled");
+				return;
+			}
 			object value = arg;
 			if (arg != null)
 			{

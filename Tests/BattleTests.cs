@@ -140,6 +140,7 @@ namespace Tests
 		[Fact]
 		public void CharacterWithoutAPointComesHomeWhenItLeavesTheView()
 		{
+			GameManager.maxLv = 4;
 			Run("send \"UI Root\" GetOnTwoPlayer", "send \"UI Root\" ClickOnLevel \"UI Root/Camera/Anchor/Panel_TwoPlayer/Button_4\"", "wait 2");
 			Character loner = GameObject.Find("Enemy_1").GetComponent<Character>();
 			Assert.Null(loner.patPoint);

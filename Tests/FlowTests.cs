@@ -79,7 +79,11 @@ namespace Tests
 			Load(1);
 			Send("GetOnTwoPlayer");
 			Assert.True(GameObject.Find(A + "Panel_TwoPlayer/Button_3").transform.collider.enabled);
-			Assert.False(GameObject.Find(A + "Panel_TwoPlayer/Button_4").transform.collider.enabled);
+			Printed();
+			Send("ClickOnLevel", "Panel_TwoPlayer/Button_4");
+			Assert.Contains("not touchable", Printed());
+			Assert.Equal(GameStatus.twoplayer, MenuTransition.status);
+			Assert.Equal(1, PlayerPrefs.GetInt("maxLv"));
 		}
 
 		[Fact]
