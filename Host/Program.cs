@@ -48,9 +48,12 @@ namespace Host
 					Engine.Key(key, false); Engine.Step(Frame);
 					break;
 				case "click":
-					Engine.Mouse(float.Parse(a[1]), float.Parse(a[2]), true); Engine.Step(Frame);
-					Engine.Mouse(float.Parse(a[1]), float.Parse(a[2]), false); Engine.Step(Frame);
+				case "press":
+				case "release":
+					if (a[0] != "release") { Engine.Mouse(float.Parse(a[1]), float.Parse(a[2]), true); Engine.Step(Frame); }
+					if (a[0] != "press") { Engine.Mouse(float.Parse(a[1]), float.Parse(a[2]), false); Engine.Step(Frame); }
 					break;
+				case "background": Engine.ApplicationPause(true); Engine.ApplicationPause(false); Engine.Step(Frame); break;
 				case "send": Send(Find(a[1]), a[2], a.Count > 3 ? Find(a[3]) : null); Engine.Step(Frame); break;
 				case "slide":
 					GameObject slider = Find(a[1]);
@@ -119,7 +122,7 @@ namespace Host
 			return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
 		}
 
-		/// <summary>What is shown: active NGUI labels and sprites, GUITextures and GUITexts, and what OnGUI drew last frame.</summary>
+		/// <summary>What is shown: active NGUI labels and sprites, GUITextures, GUITexts, textured renderers and what OnGUI drew last frame.</summary>
 		public static string ScreenText()
 		{
 			StringBuilder s = new StringBuilder();
@@ -129,7 +132,8 @@ namespace Host
 					if (c is UILabel && ((UILabel)c).enabled) s.AppendLine("label " + Path(go) + ": " + ((UILabel)c).text);
 					if (c is UISprite && ((UISprite)c).enabled) s.AppendLine("sprite " + Path(go) + ": " + ((UISprite)c).spriteName);
 					if (c is GUITexture && ((GUITexture)c).enabled) s.AppendLine("guitexture " + Path(go) + ": " + ((GUITexture)c).texture);
-					if (c is GUIText && ((GUIText)c).enabled) s.AppendLine("guitext " + Path(go) + ": " + ((GUIText)c).text);
+					if (c is GUIText && ((GUIText)c).enabled) s.AppendLine("guitext " + Path(go) + ": " + ((GUIText)c).text + " " + ((GUIText)c).color);
+					if (c is Renderer && ((Renderer)c).enabled && ((Renderer)c).sharedMaterial?.mainTexture) s.AppendLine("renderer " + Path(go) + ": " + ((Renderer)c).sharedMaterial.mainTexture);
 				}
 			foreach (string d in GUI.drawn) s.AppendLine("gui " + d);
 			return s.ToString();

@@ -285,7 +285,7 @@ namespace Host
 			title.text = "Options";
 			GameObject cube = Obj("Cube");
 			Box(cube, 2, 2, 2);
-			cube.AddComponent<Renderer>();
+			cube.AddComponent<Renderer>().material.mainTexture = Art("cube_up");
 			GUITexture left = Obj("Left", null, 0.1f, 0.1f).AddComponent<GUITexture>();
 			left.texture = Art("left_up");
 			foreach (Component c in new Component[] { play, title, cube.transform, left })

@@ -40,14 +40,14 @@ namespace Tests
 
 		static GUIButton Button(string name) { return GameObject.Find(name).GetComponent<GUIButton>(); }
 
-		/// <summary>Mouse down, then up, at a point given in parts of the screen from the top left.</summary>
-		static void Touch(float x, float y, System.Action whileDown = null)
+		/// <summary>Presses at a point given in parts of the screen from the top left; what is shown while held, after the release.</summary>
+		static string Touch(float x, float y)
 		{
-			Engine.Mouse(x * Screen.width, y * Screen.height, true);
-			Engine.Step(1f / 60f);
-			if (whileDown != null) whileDown();
-			Engine.Mouse(x * Screen.width, y * Screen.height, false);
-			Engine.Step(1f / 60f);
+			string at = " " + x * Screen.width + " " + y * Screen.height;
+			Run("press" + at);
+			string shown = Shown();
+			Run("release" + at);
+			return shown;
 		}
 
 		[Fact]
@@ -56,15 +56,16 @@ namespace Tests
 			Scenes.Load("buttons");
 			Run("wait 0.1");
 			GUIManager manager = GameObject.Find("GUIManager").GetComponent<GUIManager>();
-			Touch(0.15f, 0.2f - 20f / Screen.height, () => Assert.Equal("play_down", Button("Play").guiTexture.texture.name));
-			Assert.Equal("play_up", Button("Play").guiTexture.texture.name);
+			Assert.Contains("guitexture Play: play_down", Touch(0.15f, 0.2f - 20f / Screen.height));
+			Assert.Contains("guitexture Play: play_up", Shown());
 			Assert.Same(Button("Play"), manager.touchedButton);
-			Touch(0.45f, 0.2f - 20f / Screen.height, () => Assert.True(Button("Title").pressed));
+			Assert.Contains("guitext Title: Options RGBA(0.5, 0.5, 0.5, 1.0)", Touch(0.45f, 0.2f - 20f / Screen.height));
 			Assert.Same(Button("Title"), manager.touchedButton);
-			Touch(0.5f, 0.5f, () => Assert.True(Button("Cube").pressed));
+			Assert.Contains("renderer Cube: cube_down", Touch(0.5f, 0.5f));
+			Assert.Contains("renderer Cube: cube_up", Shown());
 			Assert.Same(Button("Cube"), manager.touchedButton);
-			Touch(0.15f, 0.9f - 20f / Screen.height, () => Assert.True(Button("Left").pressed));
-			Assert.False(Button("Left").pressed);
+			Assert.Contains("guitexture Left: left_down", Touch(0.15f, 0.9f - 20f / Screen.height));
+			Assert.Contains("guitexture Left: left_up", Shown());
 			Run("key Escape");
 			Assert.True(Engine.quitRequested);
 		}
@@ -76,7 +77,9 @@ namespace Tests
 			Run("wait 0.1");
 			Button("Play").guiTexture.enabled = false;
 			Button("Title").gameObject.SetActive(false);
-			Touch(0.15f, 0.2f - 20f / Screen.height, () => Assert.False(Button("Play").pressed));
+			Run("press 150 108");
+			Assert.False(Button("Play").pressed);
+			Run("release 150 108");
 			Touch(0.45f, 0.2f - 20f / Screen.height);
 			Assert.Null(GameObject.Find("GUIManager").GetComponent<GUIManager>().touchedButton);
 		}

@@ -22,6 +22,8 @@ namespace UnityEngine
 		public static Func<string> screenText = () => string.Empty;
 		public static bool quitRequested;
 		public static void Quit() { Broadcast("OnApplicationQuit", null); }
+		/// <summary>The app going to the background (true) or coming back (false).</summary>
+		public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", null, paused); }
 
 		public static void LoadScene(string name, int index, Action build)
 		{
@@ -90,13 +92,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sends a per-frame message to every started, enabled behaviour on an active object, each after an optional setup.</summary>
-		static void Broadcast(string message, Action before)
+		static void Broadcast(string message, Action before, params object[] args)
 		{
 			foreach (MonoBehaviour mb in All<MonoBehaviour>())
 				if (mb && mb.started && mb.enabled && mb.gameObject.activeInHierarchy)
 				{
 					if (before != null) before();
-					Send(mb, message);
+					Send(mb, message, args, false);
 				}
 		}
 

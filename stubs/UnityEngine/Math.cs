@@ -196,6 +196,7 @@ namespace UnityEngine
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
+		public override string ToString() { return "RGBA(" + r.ToString("F1") + ", " + g.ToString("F1") + ", " + b.ToString("F1") + ", " + a.ToString("F1") + ")"; }
 	}
 
 	public struct Bounds
