@@ -64,6 +64,18 @@ namespace Host
 			g.GooglePlayAdmob = "admob-placeholder-id";
 			g.GooglePlayAnalyticsID = "UA-00000000-1";
 			g.GooglePlayAnalyticsApp = "Battle";
+			// The build for an Amazon device (UNITY_DEVICE_MODEL) is the Amazon one, with its own ids.
+			g.isAmazon = Global.platform() == "amazon";
+			g.AmazonAdmob = "admob-amazon-placeholder-id";
+			g.AmazonAnalyticsID = "UA-00000000-2";
+			g.AmazonAnalyticsApp = "Battle Amazon";
+			// SCREENSHOTS_EVERY (seconds) turns the screenshots on.
+			string every = Environment.GetEnvironmentVariable("SCREENSHOTS_EVERY");
+			if (!string.IsNullOrEmpty(every))
+			{
+				g.takesScreenshots = true;
+				g.screenshotsEvery = float.Parse(every);
+			}
 			g.defaultAd = Art("default_ad", 300, 250);
 			g.adBorder = Art("ad_border");
 
@@ -89,7 +101,7 @@ namespace Host
 			BrandingBar bar = Obj("BrandingBar").AddComponent<BrandingBar>();
 			Set(bar, "showAndroid", true);
 			Set(bar, "googleMoreGames", "https://play.google.com/store/apps/developer?id=ExampleStudio");
-			Obj("MoreGamersListener").AddComponent<MoreGamersListener>();
+			Set(Obj("MoreGamersListener").AddComponent<MoreGamersListener>(), "m_debug", true);
 			Obj("Example").AddComponent<Example>();
 
 			Box(Obj("sea", null, 0, -9), 400, 4, 10, true);

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using System.Text.RegularExpressions;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -58,86 +58,75 @@ namespace Tests
 				Assert.Equal(2, Count(printed, "ea=AdShown"));
 				Assert.Contains("ea=AdClicked", printed);
 				Assert.Contains("OpenURL: http://ads.example/banner", printed);
-				MoreGamersListener listener = UnityEngine.Object.FindObjectsOfType<MoreGamersListener>().Single();
-				Assert.Equal("http://ads.example/banner", typeof(MoreGamersListener).GetField("m_URLToOpen", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(listener));
+				Assert.Contains("Banner received: http://ads.example/banner", printed);
 			}
 			finally
 			{
 				Environment.SetEnvironmentVariable("MOREGAMERS_CLICK_URL", null);
 				Global.hasInHouseAd = false;
 			}
+			Run("send \"UI Root\" GetOnStart");
+			Assert.Contains("Banner failed to load", Printed());
 		}
 
 		[Fact]
-		public void InterstitialFreezesTimeWhileShownThenResumesAndExits()
+		public void InterstitialFreezesTimeWhileShownATapLeavesTheAppThenItResumesAndExits()
 		{
 			float scaleShown = -1f;
-			bool exited = false;
 			Action shown = () => scaleShown = Time.timeScale;
 			AdmobAdAgent.OnPresentScreenInterstitial += shown;
-			Global.myInstance.OnAdExit = () => exited = true;
-			try
+			Environment.SetEnvironmentVariable("ADMOB_INTERSTITIAL_TAPPED", "1");
+			try { Run("send \"UI Root\" ClickOnNew"); }
+			finally
 			{
-				Global.LoadInterstitial(1);
-				Global.ShowInterstitial();
+				AdmobAdAgent.OnPresentScreenInterstitial -= shown;
+				Environment.SetEnvironmentVariable("ADMOB_INTERSTITIAL_TAPPED", null);
 			}
-			finally { AdmobAdAgent.OnPresentScreenInterstitial -= shown; }
 			Assert.Equal(0f, scaleShown);
 			Assert.Equal(1f, Time.timeScale);
-			Assert.True(exited);
-			Assert.Contains("ea=AdDismissed", Printed());
+			string printed = Printed();
+			Assert.Contains("ExternalAds&ea=AdClicked", printed);
+			Assert.Contains("ea=AdDismissed", printed);
+			// The exit went on to level 1.
+			Assert.Equal(GameStatus.play, MenuTransition.status);
 		}
 
 		[Fact]
 		public void AnalyticsKeepsItsClientIdSendsSystemInfoOnceAndHonoursOptOut()
 		{
-			Global.myInstance.setAnalytics();
-			string id = PlayerPrefs.GetString("GoogleUniversalAnalytics_clientID");
+			NewDataFolder();
+			string printed = Launch("battle", "background");
+			string id = Regex.Match(printed, "cid=(\\w+)&").Groups[1].Value;
 			Assert.Equal(24, id.Length);
-			Assert.Contains("t=screenview", Printed());
-			Global.myInstance.setAnalytics();
-			string printed = Printed();
-			Assert.Contains("cid=" + id + "&", printed);
-			Assert.DoesNotContain("SystemInfo", printed);
-			Global.myInstance.OnApplicationPause(true);
-			Engine.Quit();
-			printed = Printed();
+			Assert.Contains("SystemInfo", printed);
 			Assert.Contains("ea=PausesApp", printed);
 			Assert.Contains("ea=QuitsApp", printed);
+			printed = Launch("battle", string.Empty);
+			Assert.Contains("t=screenview", printed);
+			Assert.Contains("cid=" + id + "&", printed);
+			Assert.DoesNotContain("SystemInfo", printed);
+			// A new install whose player opted out.
+			NewDataFolder();
 			PlayerPrefs.SetInt("GoogleUniversalAnalytics_optOut", 1);
-			Global.myInstance.setAnalytics();
-			Global.moreGames();
-			Assert.DoesNotContain("Analytics hit", Printed());
-			PlayerPrefs.SetInt("GoogleUniversalAnalytics_optOut", 0);
-			Global.myInstance.setAnalytics();
+			printed = Launch("battle", "send \"UI Root\" ClickOnMore");
+			Assert.Contains("OpenURL: ", printed);
+			Assert.DoesNotContain("Analytics hit", printed);
 		}
 
 		[Fact]
-		public void PlatformIsAmazonByDeviceModelAndMoreGamesOpensItsStore()
+		public void AmazonDeviceOpensTheAmazonStoreAndUsesTheAmazonIds()
 		{
 			Assert.Equal("android", Global.platform());
-			Environment.SetEnvironmentVariable("UNITY_DEVICE_MODEL", "Amazon KFTT");
-			Global.myInstance.isAmazon = true;
-			try
-			{
-				Assert.Equal("amazon", Global.platform());
-				Run("send \"UI Root\" ClickOnMore");
-				Assert.Contains("OpenURL: amzn://apps/android?s=ExampleStudio", Printed());
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("UNITY_DEVICE_MODEL", null);
-				Global.myInstance.isAmazon = false;
-			}
+			string printed = Launch("battle", "send \"UI Root\" ClickOnMore", "UNITY_DEVICE_MODEL", "Amazon KFTT");
+			Assert.Contains("OpenURL: amzn://apps/android?s=ExampleStudio", printed);
+			Assert.Contains("tid=UA-00000000-2&", printed);
+			Assert.DoesNotContain("tid=UA-00000000-1&", printed);
 		}
 
 		[Fact]
 		public void ScreenshotsAreSavedEveryFewSecondsWhenOn()
 		{
-			Global.myInstance.takesScreenshots = true;
-			Global.myInstance.screenshotsEvery = 1f;
-			try { Run("wait 2.6"); }
-			finally { Global.myInstance.takesScreenshots = false; }
+			Launch("battle", "wait 2.6", "SCREENSHOTS_EVERY", "1");
 			string[] shots = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "MyScreenshots"));
 			Assert.InRange(shots.Length, 2, 3);
 			Assert.Contains("Panel_Start/Label_Title", File.ReadAllText(shots[0]));

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -17,12 +18,15 @@ namespace Tests
 
 		protected SceneTest()
 		{
-			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("game-test").FullName);
+			NewDataFolder();
 			Console.SetOut(output);
 			Time.timeScale = 1f;
 			GameSetting.bSoundOff = false;
 			Engine.quitRequested = false;
 		}
+
+		/// <summary>Saved data as on a new install.</summary>
+		protected static void NewDataFolder() { Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("game-test").FullName); }
 
 		protected static void Run(params string[] commands)
 		{
@@ -30,6 +34,21 @@ namespace Tests
 		}
 
 		protected static string Shown() { return Shell.ScreenText(); }
+
+		/// <summary>Starts the program itself with its settings (name, value, …) in this test's data folder; what it printed.</summary>
+		protected static string Launch(string scene, string input, params string[] settings)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Shell).Assembly.Location + "\" " + scene) { RedirectStandardInput = true, RedirectStandardOutput = true };
+			for (int i = 0; i < settings.Length; i += 2) start.Environment[settings[i]] = settings[i + 1];
+			using (Process host = Process.Start(start))
+			{
+				host.StandardInput.WriteLine(input);
+				host.StandardInput.Close();
+				string printed = host.StandardOutput.ReadToEnd();
+				host.WaitForExit();
+				return printed;
+			}
+		}
 
 		/// <summary>What was printed since the last call.</summary>
 		protected string Printed()

@@ -1,5 +1,6 @@
 // Stand-in for the Admob ads plug-in: an initialised agent's interstitial is received when loaded; showing it
-// presents it and then, as a user closing it, dismisses it.
+// presents it and then, as a user closing it, dismisses it. With ADMOB_INTERSTITIAL_TAPPED=1 the user taps it first,
+// leaving the application.
 using System;
 using UnityEngine;
 
@@ -12,7 +13,13 @@ public static class AdmobAdAgent
 
 	internal static void Raise(Action e) { if (e != null) e(); }
 	internal static void Received() { Raise(OnReceiveAdInterstitial); }
-	internal static void Shown() { Raise(OnPresentScreenInterstitial); Debug.Log("Interstitial ad shown"); Raise(OnDismissScreenInterstitial); }
+	internal static void Shown()
+	{
+		Raise(OnPresentScreenInterstitial);
+		Debug.Log("Interstitial ad shown");
+		if (Environment.GetEnvironmentVariable("ADMOB_INTERSTITIAL_TAPPED") == "1") { Debug.Log("Interstitial ad tapped"); Raise(OnLeaveApplicationInterstitial); }
+		Raise(OnDismissScreenInterstitial);
+	}
 }
 
 public class AdmobAd
