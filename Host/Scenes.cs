@@ -108,8 +108,7 @@ namespace Host
 			GameObject flake = Obj("snowflake");
 			flake.AddComponent<Rigidbody>().mass = 0.01f;
 			Obj("Snow", null, 0, 12).AddComponent<DropObject>().dropObjPrefab = Engine.Prefab(flake);
-			Floating floating = Obj("Cloud", null, 6, 7).AddComponent<Floating>();
-			floating.height = 0.01f;
+			Obj("Cloud", null, 6, 7).AddComponent<Floating>();
 
 			for (int level = 1; level <= 9; level++) Resources.table["Prefab/Level" + level] = Level(level);
 			GameObject health = Obj("Health");

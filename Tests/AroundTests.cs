@@ -70,6 +70,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void WithoutAnalyticsTheAdsStillOpen()
+		{
+			GoogleUniversalAnalytics tracker = Analytics.gua;
+			Analytics.gua = null;
+			Environment.SetEnvironmentVariable("MOREGAMERS_CLICK_URL", "http://ads.example/banner");
+			try
+			{
+				Run("click 200 400");
+				Assert.Contains("OpenURL: https://play.google.com/", Printed());
+				Scenes.Load("battle");
+				Run("wait 0.2", "click 200 400");
+				Assert.Contains("OpenURL: http://ads.example/banner", Printed());
+			}
+			finally
+			{
+				Analytics.gua = tracker;
+				Environment.SetEnvironmentVariable("MOREGAMERS_CLICK_URL", null);
+				Global.hasInHouseAd = false;
+			}
+		}
+
+		[Fact]
 		public void InterstitialFreezesTimeWhileShownATapLeavesTheAppThenItResumesAndExits()
 		{
 			float scaleShown = -1f;

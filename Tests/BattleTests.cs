@@ -161,6 +161,8 @@ namespace Tests
 			Run("wait 3");
 			Assert.InRange(Count("snowflake(Clone)"), 9, 10);
 			Assert.NotEqual(cloud, GameObject.Find("Cloud").transform.position);
+			// Its speed follows a sine of peak height 1 a second, so it stays within 2 of where it was.
+			Assert.InRange(GameObject.Find("Cloud").transform.position.y - cloud.y, -2f, 2f);
 		}
 	}
 }

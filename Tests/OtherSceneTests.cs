@@ -38,6 +38,16 @@ namespace Tests
 			Assert.True(loop.position.y < -0.5f);
 		}
 
+		[Fact]
+		public void APingPongWalkerKeepsToAOnePointRoute()
+		{
+			Scenes.Load("patrol");
+			GameObject.Find("Route").GetComponent<PatrolRoute>().patrolPoints.RemoveRange(1, 3);
+			Run("wait 10");
+			Assert.DoesNotContain("Exception", Printed());
+			Assert.InRange(GameObject.Find("Route_Walker/Body").transform.position.magnitude, 0f, 5f);
+		}
+
 		static GUIButton Button(string name) { return GameObject.Find(name).GetComponent<GUIButton>(); }
 
 		/// <summary>Presses at a point given in parts of the screen from the top left; what is shown while held, after the release.</summary>

@@ -11,8 +11,8 @@ public class Floating : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A rigidbody gets a sine velocity peaking at height; otherwise the transform moves, except
-	/// while timeScale is zero.
+	/// A rigidbody gets a sine velocity peaking at height; otherwise the transform moves at that
+	/// velocity, except while timeScale is zero.
 	/// </summary>
 	IEnumerator FloatingObject() {
 		while(true) {
@@ -20,7 +20,7 @@ public class Floating : MonoBehaviour {
 				rigidbody.velocity = Mathf.Sin(Time.time * speed) * height * Vector3.up;
 			} else {
 				if(Time.timeScale > 0)
-					transform.Translate(Mathf.Sin(Time.time * speed) * height * Vector3.up);
+					transform.Translate(Mathf.Sin(Time.time * speed) * height * Time.deltaTime * Vector3.up);
 			}
 			
 			

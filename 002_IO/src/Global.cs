@@ -197,7 +197,9 @@ public class Global : MonoBehaviour {
 			return;
 		}
 
-		Analytics.gua.sendEventHit ( ( myInstance.Game != string.Empty ? "(" + myInstance.Game + ") " : string.Empty ) + "MoreGames", "Clicked", link, level < 0 ? Application.loadedLevel : level );
+		if ( Analytics.gua != null ) {
+			Analytics.gua.sendEventHit ( ( myInstance.Game != string.Empty ? "(" + myInstance.Game + ") " : string.Empty ) + "MoreGames", "Clicked", link, level < 0 ? Application.loadedLevel : level );
+		}
 		Application.OpenURL ( link );
 	}
 
@@ -238,12 +240,16 @@ public class Global : MonoBehaviour {
 		}
 
 		if ( !hasBeenShownBefore ) {
-			Analytics.gua.sendEventHit ( ( myInstance.Game != string.Empty ? "(" + myInstance.Game + ") " : string.Empty ) + "InternalAds", "AdShown", adInfo.ClickURL, level < 0 ? Application.loadedLevel : level );
+			if ( Analytics.gua != null ) {
+				Analytics.gua.sendEventHit ( ( myInstance.Game != string.Empty ? "(" + myInstance.Game + ") " : string.Empty ) + "InternalAds", "AdShown", adInfo.ClickURL, level < 0 ? Application.loadedLevel : level );
+			}
 			hasBeenShownBefore = true;
 		}
 
 		if ( GUI.Button ( r, string.Empty, GUIStyle.none ) ) {
-			Analytics.gua.sendEventHit ( ( myInstance.Game != string.Empty ? "(" + myInstance.Game + ") " : string.Empty ) + "InternalAds", "AdClicked", adInfo.ClickURL, level < 0 ? Application.loadedLevel : level );
+			if ( Analytics.gua != null ) {
+				Analytics.gua.sendEventHit ( ( myInstance.Game != string.Empty ? "(" + myInstance.Game + ") " : string.Empty ) + "InternalAds", "AdClicked", adInfo.ClickURL, level < 0 ? Application.loadedLevel : level );
+			}
 			Application.OpenURL ( adInfo.ClickURL );
 		}
 

@@ -60,7 +60,7 @@ public class PatrolMoveController : MonoBehaviour {
 			if(nextPatrolPoint >= patrolRoute.patrolPoints.Count){
 				if(patrolRoute.pingPong){
 					patrolDirection = -1;
-					nextPatrolPoint = patrolRoute.patrolPoints.Count-2;
+					nextPatrolPoint = Mathf.Max(patrolRoute.patrolPoints.Count-2, 0);
 				}else
 					nextPatrolPoint = 0;
 			}
