@@ -232,7 +232,7 @@ public class Global : MonoBehaviour {
 		GUI.DrawTexture ( r, adInfo.Image );
 
 		if ( myInstance.adBorder ) {
-			float ratio = r.width / myInstance.defaultAd.width;
+			float ratio = r.width / adInfo.Image.width;
 			int border = ( int ) ( myInstance.adBorderThickness * ratio );
 
 			Rect rr = new Rect ( r.xMin - border, r.yMin - border, r.width + 2 * border, r.height + 2 * border );
@@ -299,13 +299,13 @@ public class Global : MonoBehaviour {
 		if ( Analytics.gua != null ) {
 			Analytics.gua.sendEventHit ( ( myInstance.Game != string.Empty ? "(" + myInstance.Game + ") " : string.Empty ) + "ExternalAds", "AdShown", Time.time.ToString ( "F2" ), level < 0 ? Application.loadedLevel : level );
 		}
-		myInstance.adTime		= Time.time;
+		myInstance.adTime		= Time.realtimeSinceStartup;
 		Time.timeScale			= 0.0f;
 	}
 
 	public static void OnDismissScreenInterstitial () {
 		if ( Analytics.gua != null ) {
-			Analytics.gua.sendEventHit ( ( myInstance.Game != string.Empty ? "(" + myInstance.Game + ") " : string.Empty ) + "ExternalAds", "AdDismissed", ( Time.time - myInstance.adTime ).ToString ( "F2" ), level < 0 ? Application.loadedLevel : level );
+			Analytics.gua.sendEventHit ( ( myInstance.Game != string.Empty ? "(" + myInstance.Game + ") " : string.Empty ) + "ExternalAds", "AdDismissed", ( Time.realtimeSinceStartup - myInstance.adTime ).ToString ( "F2" ), level < 0 ? Application.loadedLevel : level );
 		}
 		Time.timeScale = 1.0f;
 

@@ -92,7 +92,7 @@ public class Projectile : MonoBehaviour {
 	private IEnumerator ExplodeGrenade(float duration){
 		float t=duration;
 		while(t>0){
-			t-=Time.fixedDeltaTime;
+			t-=Time.deltaTime;
 			yield return 0;
 		}
 		GameObject detPrefab=Resources.Load("Prefab/Detonator-Grenade") as GameObject;

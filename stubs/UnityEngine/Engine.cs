@@ -55,6 +55,7 @@ namespace UnityEngine
 		{
 			frame++;
 			CallStarts();
+			Time.realtimeSinceStartup += dt;
 			float scaled = dt * Time.timeScale;
 			Time.time += scaled;
 			Time.frameDelta = scaled;
@@ -339,6 +340,7 @@ namespace UnityEngine
 		internal static bool inFixed;
 		internal static float frameDelta;
 		public static float time;
+		public static float realtimeSinceStartup;
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
