@@ -173,7 +173,7 @@ public class BrandingBar : MonoBehaviour
 
         for(int i = 0; i <buttonList.Length; i++){
             if(buttonList[i].showButton){
-                Rect sbuttonRect = new Rect(200 + (60)*scounter, Screen.height - 63, 100, 75);
+                Rect sbuttonRect = new Rect(200 + 60*scounter, Screen.height - 63, 100, 75);
 
                 if(GUI.Button(sbuttonRect, buttonList[i].buttonTex)) {
 

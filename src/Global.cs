@@ -163,7 +163,7 @@ public class Global : MonoBehaviour {
 		int originalSize = style.fontSize;
 		style.fontSize = Mathf.CeilToInt ( style.fontSize * aspect );
 
-		int border = Mathf.CeilToInt ( ( float ) borderThickness * aspect );
+		int border = Mathf.CeilToInt ( borderThickness * aspect );
 
 		Rect borderRect = new Rect ( labelRect );
 		borderRect.xMin += border;
@@ -474,9 +474,7 @@ public class Global : MonoBehaviour {
 			return null;
 		}
 
-		var output = tex;
-
-		return output;
+		return tex;
 	}
 
 	public enum Where{

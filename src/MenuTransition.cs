@@ -211,8 +211,6 @@ public class MenuTransition : MonoBehaviour {
 	
 	public void ClickOnShot(UISprite touchedShot)
 	{
-		Color darken = new Color(0.7f, 0.8f, 0.5f, 1.0f);;
-		
 		touchedShot.spriteName = "weapon_light_btn";
 		Debug.Log(touchedShot.name);
 

@@ -19,7 +19,7 @@ public class RollABall : UnityEngine.MonoBehaviour
     public virtual void Start()
     {
         // Circumference is 2π times the collider's x half-width as radius.
-        this.circ = 6.2831855f * this.collider.bounds.extents.x;
+        this.circ = 2f * UnityEngine.Mathf.PI * this.collider.bounds.extents.x;
         this.previousPosition = this.transform.position;
     }
     

@@ -40,7 +40,7 @@ public class Tutorial : MonoBehaviour {
 			return;
 		}
 		
-		float tutorialFor = ( tutorial.Length ) * tutorialLabelDuration + ( tutorial.Length - 1 ) * tutorialLabelGap;
+		float tutorialFor = tutorial.Length * tutorialLabelDuration + ( tutorial.Length - 1 ) * tutorialLabelGap;
 		
 		if ( tutorialTime > tutorialFor ) {
 			return;
@@ -48,7 +48,6 @@ public class Tutorial : MonoBehaviour {
 		
 		if ( tutorial != null && tutorial.Length > 0 && tutorialTime <= tutorialFor ) {
 			float divided = tutorialTime / ( tutorialLabelDuration + tutorialLabelGap );
-			float segFraction = tutorialLabelDuration / ( tutorialLabelDuration + tutorialLabelGap );
 			
 			float maxT = Mathf.FloorToInt ( divided ) * ( tutorialLabelDuration + tutorialLabelGap ) + tutorialLabelDuration;
 			
